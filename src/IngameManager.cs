@@ -38,6 +38,9 @@ public class IngameManager : MonoBehaviour
     public Text TotalFallen;
     public GameObject Tutorial;
     public GameObject freeHeartObj;
+    public TextMesh numberScore;
+    public TextMesh shadowScore;
+    public GameObject mainMenu;
 
     public int[] medalcount = new int[5];
     
@@ -73,11 +76,19 @@ public class IngameManager : MonoBehaviour
         medalcount[3] = getIngameDataList.dataList[0].SilverMedal;
         medalcount[4] = getIngameDataList.dataList[0].GoldMedal;
         playerBehavior.forceFly = getIngameDataList.dataList[0].JumpPower;
+        playerBehavior.gravity = getIngameDataList.dataList[0].Gravity;
 
         playerBehavior.jumpAngle = getIngameDataList.dataList[0].JumpAngle;
         playerBehavior.downAngle = getIngameDataList.dataList[0].DownAngle;
         playerBehavior.invincibleTIme = getIngameDataList.dataList[0].invincibilityTime;
         playerBehavior.pochpAnimationSpeed = getIngameDataList.dataList[0].AnimationSpeed;
+
+        // GameManager is made at run time, so the scene hands it its parts.
+        GameManager.Instance.player = playerBehavior.transform;
+        GameManager.Instance.tutorial = Tutorial;
+        GameManager.Instance.numberScore = numberScore;
+        GameManager.Instance.shadowScore = shadowScore;
+        GameManager.Instance.mainMenu = mainMenu;
     }
     
     // Use this for initialization
@@ -198,6 +209,7 @@ public class IngameManager : MonoBehaviour
 
     public void HeartResetButtonClick()
     {
+        GameManager.Instance.HeartReset();
     }
     
     public void HeartPlusButtonClick()

@@ -1,0 +1,8 @@
+public enum GameStates
+{
+    MAINMENU,
+    READY,
+    INGAME,
+    GAMEOVER,
+    WAITGAME
+}

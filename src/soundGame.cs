@@ -1,0 +1,8 @@
+public enum soundGame
+{
+    GameOver,
+    PlayerHit,
+    ButtonClick,
+    GoldPoint,
+    PlayerJump
+}
