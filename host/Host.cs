@@ -30,7 +30,16 @@ public static class Host
     static void Load(string scene)
     {
         Application.LoadLevel(scene);
-        Frames(3);
+        Step();
+    }
+
+    /// <summary>One frame; where it loads a scene, two more, so that the new scene has started.</summary>
+    static void Step()
+    {
+        bool loading = Engine.nextLevel != null;
+        Engine.Frame();
+        if (loading)
+            Frames(2);
     }
 
     public static void Frames(int count)
@@ -99,7 +108,7 @@ public static class Host
         return true;
     }
 
-    /// <summary>Calls a public method of a script on the named active object, as a UI button does, then runs a frame.</summary>
+    /// <summary>Calls a public method of a script on the named active object, as a UI button does, then steps a frame.</summary>
     static string Click(string target, string method)
     {
         string[] parts = target.Split('#');
@@ -108,7 +117,7 @@ public static class Host
         if (script == null)
             return "no active " + target + " with a method " + method;
         Engine.Send(script, method);
-        Engine.Frame();
+        Step();
         return "clicked " + target + " " + method;
     }
 
@@ -136,6 +145,8 @@ public static class Host
                 line += sprite.enabled ? " sprite " + sprite.sprite?.name : " hidden";
             else if (c is Image image)
                 line += " image " + image.sprite?.name + " fill " + image.fillAmount.ToString("0.00") + " " + image.color;
+            else if (c is LayoutElement layout)
+                line += " height " + layout.preferredHeight;
             else if (c is Animator animator && animator.trigger != null)
                 line += " trigger " + animator.trigger;
         }
