@@ -145,6 +145,20 @@ public class RoundTests : GameTest
     }
 
     [Fact]
+    public void AnInterstitialIsShownOnceAdTimeGameOversArePassed()
+    {
+        int shown = 0;
+        UnionAssets.FLE.EventHandlerFunction opened = () => shown++;
+        SA_Singleton<AndroidAdMobController>.instance.addEventListener("on_interstitial_ad_opened", opened);
+        for (int i = 0; i < GM.showAdCount; i++)
+            GM.CallGameOver();
+        Assert.Equal(0, shown);
+        GM.CallGameOver();
+        Assert.Equal(1, shown);
+        SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_opened", opened);
+    }
+
+    [Fact]
     public void TheFreeHeartComesASecondAfterTheAd()
     {
         GameOver(3);
@@ -207,6 +221,8 @@ public class RoundTests : GameTest
 
         Run("click IngameManager HeartMinusButtonClick");
         Assert.Equal("(1, red) (0, green)", Fills(2));
+        Run("click IngameManager HeartMinusButtonClick");
+        Assert.Equal(1, GM.GetHeartFull());
         Run("click IngameManager HeartEmptyButtonClick");
         Run("click IngameManager HeartEmptyButtonClick");
         Assert.Equal(3, GM.HeartEmpty);
