@@ -144,7 +144,7 @@ public static class Host
             else if (c is SpriteRenderer sprite)
                 line += sprite.enabled ? " sprite " + sprite.sprite?.name : " hidden";
             else if (c is Image image)
-                line += " image " + image.sprite?.name + " fill " + image.fillAmount.ToString("0.00") + " " + image.color;
+                line += " image " + image.sprite?.name + " fill " + image.fillAmount.ToString("0.000") + " " + image.color;
             else if (c is LayoutElement layout)
                 line += " height " + layout.preferredHeight;
             else if (c is Animator animator && animator.trigger != null)
