@@ -83,6 +83,10 @@ public static class Host
                     }
                     break;
                 case "load":
+                    // As the main menu's GameScene button does (ShopMenuManager.GameSceneLoad).
+                    GameManager manager = UnityEngine.Object.FindObjectOfType(typeof(GameManager)) as GameManager;
+                    if (words[1] == "GameScene" && manager != null)
+                        manager.SetCurrentState(GameStates.READY);
                     Load(words[1]);
                     break;
                 case "background":

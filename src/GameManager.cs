@@ -707,6 +707,8 @@ public class GameManager : MonoBehaviour
     public void AddScore()
     {
         score++;
+        numberScore.text = score.ToString();
+        shadowScore.text = score.ToString();
         SoundController.playSound(soundGame.GoldPoint);
     }
 

@@ -77,6 +77,8 @@ public class RoundTests : GameTest
         }
         Assert.Equal(3, Ingame.eatGoldCount);
         Assert.Equal("3", Text("GoldCount"));
+        Assert.Equal("3", Get<TextMesh>("NumberScore").text);
+        Assert.Equal("3", Get<TextMesh>("ShadowScore").text);
         Assert.Equal(3, AudioSource.played.Count(s => s == "GoldPoint"));
         Assert.DoesNotContain("PlayerHit", AudioSource.played);
         Assert.Equal(GameStates.INGAME, GM.GetCurrentState());
@@ -142,6 +144,9 @@ public class RoundTests : GameTest
         Assert.Equal(6, PlayerPrefs.GetInt("GM_Gold"));
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.Equal(GameStates.MAINMENU, GM.GetCurrentState());
+        Run("load GameScene");
+        Run("tap");
+        Assert.Equal(GameStates.INGAME, GM.GetCurrentState());
     }
 
     [Fact]
