@@ -84,8 +84,7 @@ public static class Host
                     break;
                 case "load":
                     // As the main menu's GameScene button does (ShopMenuManager.GameSceneLoad).
-                    GameManager manager = UnityEngine.Object.FindObjectOfType(typeof(GameManager)) as GameManager;
-                    if (words[1] == "GameScene" && manager != null)
+                    if (words[1] == "GameScene" && UnityEngine.Object.FindObjectOfType(typeof(GameManager)) is GameManager manager)
                         manager.SetCurrentState(GameStates.READY);
                     Load(words[1]);
                     break;
