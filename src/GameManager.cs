@@ -249,6 +249,13 @@ public class GameManager : MonoBehaviour
             stageCost.Add(gameSettingData.dataList[0].stageCost[i]);
         }
         
+        // A scene's own manager gives way to the one already kept.
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+
         // 게임 오브젝트 삭제안함.
         DontDestroyOnLoad(gameObject);
         
@@ -607,7 +614,9 @@ public class GameManager : MonoBehaviour
     // 닫을때 세이브
     void OnDestroy()
     {
-        Save();
+        // A manager that gave way has loaded nothing, so it must not overwrite the save.
+        if (instance == this)
+            Save();
     }
     
 

@@ -176,9 +176,10 @@ public class IngameManager : MonoBehaviour
         GameManager.Instance.SetCurrentState(GameStates.READY);
         SoundController.playSound(soundGame.ButtonClick);
         GameManager.Instance.Gold += eatGoldCount;
+        // Gold is added and saved before the scene loads, and handed over once: another button
+        // pressed before the load finishes adds nothing.
+        eatGoldCount = 0;
         GameManager.Instance.Save();
-        // Gold is added and saved before the scene loads. Pressing more than one button before the
-        // load finishes adds eatGoldCount again.
         Application.LoadLevelAsync("GameScene");
     }
 

@@ -27,6 +27,12 @@ namespace UnityEngine
             return Engine.Live().SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
         }
 
+        /// <summary>Destroys the object at once, where Unity waits for the end of the frame.</summary>
+        public static void Destroy(Object target)
+        {
+            Engine.Destroy((GameObject)target);
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             ((target as Component)?.gameObject ?? (GameObject)target).transform.root.gameObject.keep = true;

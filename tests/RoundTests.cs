@@ -132,6 +132,7 @@ public class RoundTests : GameTest
     public void ReplayAndMainMenuAddTheGoldAndSave()
     {
         GameOver(3);
+        Ingame.ReplayOkButtonClick();
         Run("click IngameManager ReplayOkButtonClick");
         Assert.Equal(3, GM.Gold);
         Assert.Equal(3, PlayerPrefs.GetInt("GM_Gold"));

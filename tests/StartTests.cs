@@ -21,6 +21,12 @@ public class StartTests : GameTest
         Assert.Equal(new[] { true, false }, GM.StageList);
         Assert.Equal(GameStates.READY, GM.GetCurrentState());
         Assert.True(GM.InitInterstitialAd());
+
+        GM.Gold = 5;
+        GM.Save();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        Assert.Single(Engine.objects, g => g.GetComponent<GameManager>() != null);
+        Assert.Equal(5, PlayerPrefs.GetInt("GM_Gold"));
     }
 
     [Fact]
