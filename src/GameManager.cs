@@ -234,8 +234,13 @@ public class GameManager : MonoBehaviour
     
     void Awake()
     {
-        
-        
+        // A scene's own manager gives way to the one already kept.
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+
         // Only the first settings row is used. HeartIncTime is later a divisor, so it must parse
         // to a nonzero number. An empty table or a non-numeric cell throws here.
         gameSettingData = new GetGameSettingDataList("GameSetting");
@@ -249,13 +254,6 @@ public class GameManager : MonoBehaviour
             stageCost.Add(gameSettingData.dataList[0].stageCost[i]);
         }
         
-        // A scene's own manager gives way to the one already kept.
-        if (instance != null && instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-
         // 게임 오브젝트 삭제안함.
         DontDestroyOnLoad(gameObject);
         
