@@ -312,18 +312,18 @@ public class GameManager : MonoBehaviour
     {
         // Both folders are cut into fixed-size groups by load order, so the sprites of one item or
         // stage must sort next to each other.
-        object[] obj = Resources.LoadAll<Sprite>("Stage");
+        Sprite[] stageSprites = Resources.LoadAll<Sprite>("Stage");
         // 아이템 로드
-        object[] item = Resources.LoadAll<Sprite>("Poch");
+        Sprite[] itemSprites = Resources.LoadAll<Sprite>("Poch");
 
         // Six sprites per item, and leftovers are ignored. For example, 20 sprites give 3 items
         // and drop the last 2.
-        for (int i = 0; i < item.Length/6; i++)
+        for (int i = 0; i < itemSprites.Length/6; i++)
         {
             List<Sprite> sprite = new List<Sprite>();
             for (int j = 0; j < 6; j++)
             {
-                sprite.Add(item[i * 6 + j] as Sprite);
+                sprite.Add(itemSprites[i * 6 + j]);
             }
             // The item name is the first sprite's name minus its last two characters, so "Poch00"
             // gives "Poch". Names under two characters throw.
@@ -339,13 +339,13 @@ public class GameManager : MonoBehaviour
 
         // 배경 로드
         int cnt = 5 + 4 + 2 + 2;
-        for (int i = 0; i < obj.Length/cnt; i++)
+        for (int i = 0; i < stageSprites.Length/cnt; i++)
         {
             List<Sprite> sprite = new List<Sprite>();
 
             for (int j = 0; j < cnt; j++)
             {
-                sprite.Add(obj[i * cnt + j] as Sprite);
+                sprite.Add(stageSprites[i * cnt + j]);
             }
 
             stageBgList.Add(new StageBg(sprite));
