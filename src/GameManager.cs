@@ -414,7 +414,7 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < 3; i++)
         {
             heartList.Add(GameObject.FindWithTag("GAMEUI").gameObject.transform.FindChild("Heart" + i.ToString()).gameObject.GetComponent<Heart>());
-            heartList[i].GetComponent<Heart>().idx = i;
+            heartList[i].idx = i;
             heartList[i].gameObject.SetActive(false);
         }
 
@@ -561,13 +561,11 @@ public class GameManager : MonoBehaviour
     // 하프 증가
     public void EmptyHeartInc()
     {
-        int num = HeartEmpty;
-        num++;
+        HeartEmpty++;
         // Capacity stops at three heart slots.
-        if (num >= 4)
-            num = 3;
+        if (HeartEmpty >= 4)
+            HeartEmpty = 3;
 
-        HeartEmpty = num;
         HeartEmptyInit();
         Save();
     }
@@ -576,8 +574,7 @@ public class GameManager : MonoBehaviour
     public int GetHeartFull()
     {
         // Whole hearts only, so 7199 / 3600 gives 1.
-        int num = CurrentHeartTime / HeartIncTime;
-        return num;
+        return CurrentHeartTime / HeartIncTime;
     }
 
     // 하프 초기화
@@ -819,8 +816,7 @@ public class GameManager : MonoBehaviour
         {
             if (PlayerPrefs.HasKey(GM_Stage + i))
             {
-              string temp =  PlayerPrefs.GetString(GM_Stage + i);
-                StageList[i] = bool.Parse(temp);
+                StageList[i] = bool.Parse(PlayerPrefs.GetString(GM_Stage + i));
             }
         }
 
@@ -1014,8 +1010,6 @@ public class GameManager : MonoBehaviour
 
     private void OnInAppRequest(CEvent e)
     {
-        string instanceId = (string)e.data;
-		
 		SA_Singleton<AndroidAdMobController>.instance.RecordInAppResolution(GADInAppResolution.RESOLUTION_SUCCESS);
     }
 }

@@ -197,8 +197,7 @@ public class ShopMenuManager : MonoBehaviour
         {
             if (PlayerPrefs.HasKey(ShopItems[i].ItemName))
             {
-                string res = PlayerPrefs.GetString(ShopItems[i].ItemName);
-                ShopItems[i].isOwnd = bool.Parse(res);
+                ShopItems[i].isOwnd = bool.Parse(PlayerPrefs.GetString(ShopItems[i].ItemName));
             }
             else
             {
