@@ -132,12 +132,12 @@ public class IngameManager : MonoBehaviour
                 // example, a name carrying "47" there gives 2, so the gold is doubled. A result of
                 // 1 or less leaves it unchanged, and a name shorter than seven characters throws.
                 // Renaming the medal sprites changes this.
-                int medalFloat = int.Parse(MedalImage.sprite.name.Substring(5, 2)) - 45;
-                if (medalFloat > 1)
+                int goldMultiplier = int.Parse(MedalImage.sprite.name.Substring(5, 2)) - 45;
+                if (goldMultiplier > 1)
                 {
                     // This runs after scoreText is set, so the panel shows the raw count while the
                     // multiplied count is what the replay and menu buttons add to Gold.
-                    eatGoldCount *= medalFloat;
+                    eatGoldCount *= goldMultiplier;
                 }
                 return;
             }

@@ -55,11 +55,11 @@ public class ShopMenuManager : MonoBehaviour
         HeartSlotPrice2 = int.Parse(shopdata.dataList [4].ItemPrice);
 
         for (int i=5; i<shopdata.dataList.Count; i++) {
-            ShopItem newGM=new ShopItem ();
-            newGM.ItemName=shopdata.dataList [i].ItemName;
-            newGM.Price=int.Parse (shopdata.dataList [i].ItemPrice);
-            newGM.priceText = shopdata.dataList [i].ItemPrice+"G";
-            ShopItems.Add (newGM);
+            ShopItem newItem=new ShopItem ();
+            newItem.ItemName=shopdata.dataList [i].ItemName;
+            newItem.Price=int.Parse (shopdata.dataList [i].ItemPrice);
+            newItem.priceText = shopdata.dataList [i].ItemPrice+"G";
+            ShopItems.Add (newItem);
         }
        
     }

@@ -90,25 +90,25 @@ public class SpawnController : MonoBehaviour
     {
         while (obj.Count < 3)
         {
-            GameObject SkyClone = new GameObject();
-            SkyClone.name = objName;
-            SkyClone.transform.parent = posTr;
-            SkyClone.transform.localPosition = new Vector3(0, 0, 0);
-            SkyClone.AddComponent<SpriteRenderer>().sprite = sprite;
+            GameObject bgClone = new GameObject();
+            bgClone.name = objName;
+            bgClone.transform.parent = posTr;
+            bgClone.transform.localPosition = new Vector3(0, 0, 0);
+            bgClone.AddComponent<SpriteRenderer>().sprite = sprite;
 
-            SkyClone.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+            bgClone.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 
             if (obj.Count > 0)
             {
-                SkyClone.transform.position = new Vector3(obj[obj.Count - 1].transform.position.x +
+                bgClone.transform.position = new Vector3(obj[obj.Count - 1].transform.position.x +
                                                 obj[obj.Count - 1].GetComponent<SpriteRenderer>().bounds.size.x,
-                                                SkyClone.transform.position.y, SkyClone.transform.position.z);
+                                                bgClone.transform.position.y, bgClone.transform.position.z);
             }
             if (IsCollider)
             {
             }
 
-            obj.Add(SkyClone);
+            obj.Add(bgClone);
         }
     }
 
@@ -116,17 +116,17 @@ public class SpawnController : MonoBehaviour
     {
         while (obj.Count < 3)
         {
-            GameObject SkyClone = new GameObject();
-            SkyClone.name = objName;
-            SkyClone.transform.parent = posTr;
-            SkyClone.transform.localPosition = new Vector3(0, 0, 0);
-            SkyClone.AddComponent<SpriteRenderer>().sprite = sprite[0];
+            GameObject bgClone = new GameObject();
+            bgClone.name = objName;
+            bgClone.transform.parent = posTr;
+            bgClone.transform.localPosition = new Vector3(0, 0, 0);
+            bgClone.AddComponent<SpriteRenderer>().sprite = sprite[0];
 
-            SkyClone.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+            bgClone.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 
             if (obj.Count > 0)
             {
-                SkyClone.transform.position = new Vector3(obj[obj.Count - 1].transform.position.x +
+                bgClone.transform.position = new Vector3(obj[obj.Count - 1].transform.position.x +
                                                 obj[obj.Count - 1].GetComponent<SpriteRenderer>().bounds.size.x,
                                                 posTr.position.y, posTr.position.z);
             }
@@ -134,7 +134,7 @@ public class SpawnController : MonoBehaviour
             {
             }
 
-            obj.Add(SkyClone);
+            obj.Add(bgClone);
         }
     }
 
