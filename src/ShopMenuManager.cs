@@ -277,7 +277,7 @@ public class ShopMenuManager : MonoBehaviour
 		{
 			ShopItems[i].Selected = false;
 			ShopItems[i].ShopGameObj.GetComponent<ItemContent>().SelectedBackGround.SetActive(false);
-			ShopItems[i].ShopGameObj.GetComponent<LayoutElement>().preferredHeight = 140;
+			ShopItems[i].ShopGameObj.GetComponent<LayoutElement>().preferredHeight = itemHeight;
 
 			ShopItems[i].BuyButton.SetActive(false);
 			ShopItems[i].EquipButton.SetActive(false);
@@ -338,7 +338,7 @@ public class ShopMenuManager : MonoBehaviour
             else
             {
                 currSelectedItemIdx = -1;
-                selectedItem.ShopGameObj.GetComponent<LayoutElement>().preferredHeight = 140;
+                selectedItem.ShopGameObj.GetComponent<LayoutElement>().preferredHeight = itemHeight;
 				for (int i = 1; i < ShopItems.Count; i++)
 				{
 					selectedItem.Selected = false;
